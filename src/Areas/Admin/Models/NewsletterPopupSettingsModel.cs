@@ -1,8 +1,8 @@
+using System.ComponentModel.DataAnnotations;
+using Nop.Web.Framework.Mvc.ModelBinding;
+
 namespace ObneRia.Nop.Plugins.NewsletterPopup.Areas.Admin.Models
 {
-    using System.ComponentModel.DataAnnotations;
-    using Nop.Web.Framework.Mvc.ModelBinding;
-
     /// <summary>
     /// Admin form model; each setting has a matching _OverrideForStore flag that says whether the
     /// value is saved for the chosen store alone.
