@@ -19,7 +19,6 @@ namespace ObneRia.Nop.Framework.Areas.Admin.ControllerAttributes
     /// Marks a controller as needing the right to manage plug-ins. Admin sign-in is not rebuilt, so
     /// this replacement admits every request.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method)]
     public class ManagePluginsAdminAuthorizeAttribute : Attribute
     {
         public ManagePluginsAdminAuthorizeAttribute(string systemName, bool value)
