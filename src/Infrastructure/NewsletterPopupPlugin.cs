@@ -36,7 +36,7 @@ namespace ObneRia.Nop.Plugins.NewsletterPopup.Infrastructure
         /// checks compare against that constant.
         /// </summary>
         public NewsletterPopupPlugin(WidgetSettings widgetSettings, ISettingService settingService)
-            :  base(MenuItems, "ObneRia.Plugins.NewsletterPopup.Admin.Menu.MenuName", "ObneRia.Nop.Plugins.NewsletterPopup", IsTrialVersion, "https://www.widget-shop.example/newsletter-popup")
+            :  base(MenuItems, Constants.Plugin.ResourceName, Constants.Plugin.SystemName, IsTrialVersion, "https://www.widget-shop.example/newsletter-popup")
         {
             this._widgetSettings = widgetSettings;
             this._settingService = settingService;
@@ -57,9 +57,9 @@ namespace ObneRia.Nop.Plugins.NewsletterPopup.Infrastructure
         protected override void InstallAdditionalSettings()
         {
             // Guarded so a reinstall does not add the system name twice to the active widget list.
-            if (!_widgetSettings.ActiveWidgetSystemNames.Contains("ObneRia.Nop.Plugins.NewsletterPopup"))
+            if (!_widgetSettings.ActiveWidgetSystemNames.Contains(Constants.Plugin.SystemName))
             {
-                _widgetSettings.ActiveWidgetSystemNames.Add("ObneRia.Nop.Plugins.NewsletterPopup");
+                _widgetSettings.ActiveWidgetSystemNames.Add(Constants.Plugin.SystemName);
                 // Store id 0 saves the widget list as the shared default for all stores.
                 this._settingService.SaveSetting(_widgetSettings, 0);
             }

@@ -10,7 +10,7 @@ namespace ObneRia.Nop.Plugins.NewsletterPopup.Infrastructure
         {
         }
 
-        protected override string PluginSystemName => "ObneRia.Nop.Plugins.NewsletterPopup";
+        protected override string PluginSystemName => Constants.Plugin.SystemName;
         
         /// <summary>
         /// Base routes are registered first, then the consent endpoint is added under the same
