@@ -123,7 +123,7 @@ namespace Nop.Core
         private int? RequestedStoreId()
         {
             var query = this._httpContextAccessor.HttpContext?.Request.Query["storeId"];
-            return int.TryParse(query, out var storeId) ? storeId : (int?)null;
+            return int.TryParse(query, out var storeId) ? storeId : null;
         }
     }
 
